@@ -1,0 +1,11 @@
+using System.Web.Http;
+
+namespace Clear.Framework.WebAPI
+{
+    /// <summary>
+    /// webapi控制器基类
+    /// </summary>
+    public class BaseApiController : ApiController
+    {
+    }
+}
