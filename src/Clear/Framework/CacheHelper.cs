@@ -9,10 +9,10 @@ namespace Clear.Framework
     public class CacheHelper
     {
         /// <summary>
-        /// One process-wide named cache, created on first use; Lazy makes the creation thread-safe
-        /// by default.
+        /// The process-wide cache named "Default" (a new MemoryCache may not take that reserved
+        /// name), taken on first use; Lazy makes this thread-safe by default.
         /// </summary>
-        private static Lazy<MemoryCache> _lazy = new Lazy<MemoryCache>(() => new MemoryCache("Default"));
+        private static Lazy<MemoryCache> _lazy = new Lazy<MemoryCache>(() => MemoryCache.Default);
 
         /// <summary>
         /// 缓存单例
