@@ -56,8 +56,9 @@ namespace Clear.Framework.Tests
         {
             using (var example = StartExample("/unknown"))
                 Assert.True(example.WaitForExit(30000));
-            Assert.Contains("没匹配到任何的action,操作退出 当前 GetCommandLineArgs:", Log.Read());
-            Assert.Contains("Clear.Example.exe,/unknown", Log.Read());
+            string log = Log.Read();
+            Assert.Contains("没匹配到任何的action,操作退出 当前 GetCommandLineArgs:", log);
+            Assert.Contains("Clear.Example.exe,/unknown", log);
         }
 
         [Fact]
