@@ -16,11 +16,9 @@ namespace System
                 return false;
 
             var arr = Enum.GetValues(typeof(T));
-            // Unboxing each value as int only works for int-backed enums; other underlying types
-            // throw InvalidCastException.
-            foreach (int item in arr)
+            foreach (Enum item in arr)
             {
-                if (item == source)
+                if (item.ToString("D") == source.ToString())
                     return true;
             }
             return false;
@@ -41,9 +39,9 @@ namespace System
                 return defaultValue;
 
             var arr = Enum.GetValues(typeof(T));
-            foreach (int item in arr)
+            foreach (Enum item in arr)
             {
-                if (item == source)
+                if (item.ToString("D") == source.ToString())
                     return (T)Enum.Parse(typeof(T), item.ToString());
             }
             return defaultValue;

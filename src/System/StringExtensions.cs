@@ -93,12 +93,10 @@ namespace System
                 return false;
 
             var arr = Enum.GetValues(typeof(T));
-            // Each value is unboxed as int, so this assumes an int-backed enum; an enum with
-            // another underlying type throws InvalidCastException here.
-            foreach (int item in arr)
+            foreach (Enum item in arr)
             {
                 // Matches the decimal text of the value after trimming, so "02" does not match 2.
-                if (item.ToString() == source.Trim())
+                if (item.ToString("D") == source.Trim())
                     return true;
             }
             return false;
@@ -136,15 +134,14 @@ namespace System
         /// <returns></returns>
         public static T GetEnumByValue<T>(this string source, T defaultValue)
         {
-            // Same int-backed enum rule as InEnumByValue; a non-matching or blank string yields
-            // defaultValue.
+            // Same rule as InEnumByValue; a non-matching or blank string yields defaultValue.
             if (!InEnumByValue<T>(source))
                 return defaultValue;
 
             var arr = Enum.GetValues(typeof(T));
-            foreach (int item in arr)
+            foreach (Enum item in arr)
             {
-                if (item.ToString() == source.Trim())
+                if (item.ToString("D") == source.Trim())
                     return (T)Enum.Parse(typeof(T), item.ToString());
             }
             return defaultValue;

@@ -12,7 +12,7 @@ using Xunit;
 namespace Clear.Framework.Tests
 {
     /// <summary>
-    /// Gives a reply that no formatter reads, so ClearDelegatingHandler faults on it.
+    /// Gives replies that hold no value or HttpError for ClearDelegatingHandler to read.
     /// </summary>
     public class FaultController : BaseApiController
     {
@@ -20,6 +20,18 @@ namespace Clear.Framework.Tests
         public HttpResponseMessage Text()
         {
             return new HttpResponseMessage { Content = new StringContent("plain text") };
+        }
+
+        [HttpGet]
+        public HttpResponseMessage Denied()
+        {
+            return new HttpResponseMessage(HttpStatusCode.Unauthorized);
+        }
+
+        [HttpGet]
+        public HttpResponseMessage Gone()
+        {
+            return new HttpResponseMessage(HttpStatusCode.Gone) { Content = new StringContent("gone") };
         }
     }
 
@@ -79,6 +91,11 @@ namespace Clear.Framework.Tests
                 var fault = await client.GetAsync(url + "/fault/text");
                 Assert.Equal(HttpStatusCode.BadRequest, fault.StatusCode);
                 Assert.StartsWith("{\"code\":\"-1\",\"message\":\"No MediaTypeFormatter", await fault.Content.ReadAsStringAsync());
+
+                var denied = await client.GetAsync(url + "/fault/denied");
+                Assert.Equal(HttpStatusCode.Unauthorized, denied.StatusCode);
+                Assert.Equal("{\"code\":\"-1\",\"message\":\"Unauthorized(401)\",\"data\":null}", await denied.Content.ReadAsStringAsync());
+                Assert.Equal(HttpStatusCode.Gone, (await client.GetAsync(url + "/fault/gone")).StatusCode);
             }
         }
 
@@ -89,7 +106,11 @@ namespace Clear.Framework.Tests
             const string body = "{\"data\":\"logged\",\"user_no\":\"u5\"}";
             using (var client = new HttpClient())
             using (WebApp.Init(url))
+            {
                 await Post(client, url + "/echo/json", body);
+                var form = await client.PostAsync(url + "/echo/value", new StringContent("version=1.0&data=form", Encoding.UTF8, "application/x-www-form-urlencoded"));
+                Assert.Equal("{\"code\":\"0\",\"message\":\"OK\",\"data\":[\"1.0\",\"form\",\"0001-01-01\"]}", await form.Content.ReadAsStringAsync());
+            }
 
             string entry = "DEBUG u5 请求地址:" + url + "/echo/json" + Environment.NewLine + "请求参数:" + Environment.NewLine + body
                 + Environment.NewLine + "输出参数:" + Environment.NewLine + "{\"echo\":\"logged\"}" + Environment.NewLine + "处理时间(毫秒):";

@@ -71,9 +71,9 @@ namespace Clear.Framework.WebAPI
                            {
                                model.message = String.Format("{0}({1})", task.Result.ReasonPhrase, (int)task.Result.StatusCode);
                                // Reads the content's Value property by reflection to reach a Web
-                               // API HttpError; content without a Value property throws and ends
-                               // in the catch.
-                               var httpError = task.Result.Content.GetType().GetProperty("Value").GetValue(task.Result.Content) as HttpError;
+                               // API HttpError; no content, or content without a Value property,
+                               // keeps the reason phrase as the message.
+                               var httpError = task.Result.Content?.GetType().GetProperty("Value")?.GetValue(task.Result.Content) as HttpError;
                                if (httpError != null)
                                    model.message = httpError.ExceptionMessage ?? httpError.MessageDetail ?? httpError.Message;
                                hrm.StatusCode = task.Result.StatusCode;
@@ -137,7 +137,15 @@ namespace Clear.Framework.WebAPI
 
                 if (!string.IsNullOrWhiteSpace(parameters))
                 {
-                    var jobj = JsonConvert.DeserializeObject(parameters) as JObject;
+                    JObject jobj = null;
+                    // A body that is not JSON, such as form data, is logged under "default".
+                    try
+                    {
+                        jobj = JsonConvert.DeserializeObject(parameters) as JObject;
+                    }
+                    catch (JsonException)
+                    {
+                    }
                     if (jobj != null)
                     {
                         // Concatenating with "" turns a missing user_no into an empty string

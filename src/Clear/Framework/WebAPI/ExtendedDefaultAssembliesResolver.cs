@@ -26,9 +26,17 @@ namespace Clear.Framework.WebAPI
             {
                 foreach (var dll in plugindlls)
                 {
-                    // Reads only the metadata; a file in the folder that is not a .NET assembly
-                    // throws here.
-                    var assemblyName = AssemblyName.GetAssemblyName(dll);
+                    // Reads only the metadata; a file in the folder that is not a .NET assembly,
+                    // such as a native dll, is skipped.
+                    AssemblyName assemblyName;
+                    try
+                    {
+                        assemblyName = AssemblyName.GetAssemblyName(dll);
+                    }
+                    catch (BadImageFormatException)
+                    {
+                        continue;
+                    }
                     // Check if assembly was already loaded.
                     // This is important because we are loading assemblies from different locations.
                     if (!System.AppDomain.CurrentDomain.GetAssemblies().Any(assembly => AssemblyName.ReferenceMatchesDefinition(assembly.GetName(), assemblyName)))
