@@ -143,20 +143,20 @@ namespace Clear.Framework.Services
         /// <returns></returns>
         private string GetCmdValue(string cmdName)
         {
-            string servicename = string.Empty;
+            string cmdValue = string.Empty;
             var cmdArgs = Environment.GetCommandLineArgs();
             foreach (var item in cmdArgs)
             {
-                var itmeArr = item.Split('=');
+                var itemArr = item.Split('=');
                 // The key matches by case-insensitive prefix, so "ServiceNameX=a" also matches
                 // "ServiceName"; a value that contains '=' is cut at its second '='.
-                if (itmeArr != null && itmeArr.Length >= 2 && itmeArr[0].ToLowerInvariant().StartsWith(cmdName.ToLowerInvariant()))
+                if (itemArr != null && itemArr.Length >= 2 && itemArr[0].ToLowerInvariant().StartsWith(cmdName.ToLowerInvariant()))
                 {
-                    servicename = itmeArr[1];
+                    cmdValue = itemArr[1];
                     break;
                 }
             }
-            return servicename;
+            return cmdValue;
         }
     }
 }
