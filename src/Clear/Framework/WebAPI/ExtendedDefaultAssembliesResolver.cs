@@ -14,8 +14,8 @@ namespace Clear.Framework.WebAPI
         {
             // Plug-ins are looked up next to the executable, not the current directory, so this
             // works when the process runs as a service.
-            string exeFile = AppDomain.CurrentDomain.BaseDirectory;
-            string path = System.IO.Path.Combine(exeFile, "Plugins");
+            string exeDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string path = System.IO.Path.Combine(exeDirectory, "Plugins");
             string[] plugindlls = null;
             // The folder is created when missing, so the first start yields no plug-ins instead of
             // an error.
